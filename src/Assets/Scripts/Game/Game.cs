@@ -313,6 +313,19 @@ public class Game : MonoBehaviour
                     MouseManager ();
                 else
                     TouchManager ();
+
+                if (Input.GetKey (KeyCode.Escape))
+                {
+                    if (currentRoom == Rooms.tunnels)
+                        OnClickButtonPause ();
+                    else if (currentRoom == Rooms.tunnel1 || currentRoom == Rooms.tunnel2 || currentRoom == Rooms.tunnel3 || currentRoom == Rooms.tunnel4)
+                        OnClickButtonTunnelsRoom ();
+                    else if (currentRoom == Rooms.vent || currentRoom == Rooms.dig)
+                        OnClickButtonTunnelsRoom ();
+                    
+                    if (extraRoom == Rooms.help)
+                        OnClickButtonBackHelp ();
+                }
             }
 
             // Logic when pressing start button
@@ -1581,19 +1594,6 @@ public class Game : MonoBehaviour
             
             if (Input.touchCount == 0 && isStartingEngine)
                 OnReleaseStartEngineButton ();
-        }
-        
-        if (Input.GetKey (KeyCode.Escape))
-        {
-            if (currentRoom == Rooms.tunnels)
-                OnClickButtonPause ();
-            else if (currentRoom == Rooms.tunnel1 || currentRoom == Rooms.tunnel2 || currentRoom == Rooms.tunnel3 || currentRoom == Rooms.tunnel4)
-                OnClickButtonTunnelsRoom ();
-            else if (currentRoom == Rooms.vent || currentRoom == Rooms.dig)
-                OnClickButtonTunnelsRoom ();
-            
-            if (extraRoom == Rooms.help)
-                OnClickButtonBackHelp ();
         }
     }
 

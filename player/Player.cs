@@ -1,0 +1,175 @@
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+
+// The host's part: loads level 0, runs the game frame by frame and turns a user's typed commands into its input.
+public class Player
+{
+	readonly TextWriter output;
+
+	public Player(TextWriter output)
+	{
+		this.output = output;
+	}
+
+	public bool Quit { get; private set; }
+
+	public void Start()
+	{
+		Levels.Register();
+		EngineHost.LoadLevel(0);
+	}
+
+	// Runs one command; false once the game has quit.
+	public bool Run(string line)
+	{
+		string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0 || Quit)
+			return !Quit;
+		string name = words.Length > 1 ? words[1].Trim() : null;
+		switch (words[0])
+		{
+		case "wait":
+			Wait(float.Parse(name, CultureInfo.InvariantCulture));
+			break;
+		case "click":
+			Button button = Find<Button>(name, true);
+			if (button != null)
+				button.onClick.Invoke();
+			Frames(1);
+			break;
+		case "press":
+		case "release":
+			HoldButton held = Find<HoldButton>(name, true);
+			if (held != null)
+				(words[0] == "press" ? held.onPress : held.onRelease).Invoke();
+			Frames(1);
+			break;
+		case "tap":
+			EngineHost.SetMouse(true, PointOf(name));
+			Frames(1);
+			EngineHost.SetMouse(false, Input.mousePosition);
+			Frames(1);
+			break;
+		case "hold":
+			EngineHost.SetMouse(true, PointOf(name));
+			Frames(1);
+			break;
+		case "up":
+			EngineHost.SetMouse(false, Input.mousePosition);
+			Frames(1);
+			break;
+		case "key":
+			EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), name));
+			Frames(1);
+			break;
+		case "toggle":
+			Toggle toggle = Find<Toggle>(name, true);
+			if (toggle != null)
+				toggle.isOn = !toggle.isOn;
+			Frames(1);
+			break;
+		case "screen":
+			PrintScreen();
+			break;
+		case "pause":
+		case "resume":
+			EngineHost.SendApplicationPause(words[0] == "pause");
+			break;
+		case "quit":
+			EngineHost.SendApplicationQuit();
+			Quit = true;
+			break;
+		default:
+			output.WriteLine("unknown command: " + line);
+			break;
+		}
+		return !Quit;
+	}
+
+	public void Wait(float seconds)
+	{
+		Frames(Mathf.CeilToInt(seconds * Application.targetFrameRate - 0.001f));
+	}
+
+	void Frames(int count)
+	{
+		for (int i = 0; i < count && !Quit; i++)
+		{
+			EngineHost.Frame();
+			if (EngineHost.quitRequested)
+			{
+				EngineHost.SendApplicationQuit();
+				Quit = true;
+			}
+		}
+	}
+
+	// The first object of that name that the user can reach: active, enabled, and not in a hidden or locked group.
+	static T Find<T>(string name, bool reachable) where T : Behaviour
+	{
+		foreach (UnityEngine.Object obj in UnityEngine.Object.FindObjectsOfType(typeof(T)))
+		{
+			T found = (T)obj;
+			if (found.name == name && found.enabled && (!reachable || Reachable(found.transform)))
+				return found;
+		}
+		return null;
+	}
+
+	static bool Reachable(Transform t)
+	{
+		for (; t != null; t = t.parent)
+		{
+			CanvasGroup group = t.GetComponent<CanvasGroup>();
+			if (group != null && (group.alpha <= 0f || !group.interactable))
+				return false;
+		}
+		return true;
+	}
+
+	static Vector3 PointOf(string name)
+	{
+		if (name == null)
+			return new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
+		foreach (UnityEngine.Object obj in UnityEngine.Object.FindObjectsOfType(typeof(Transform)))
+		{
+			Transform t = (Transform)obj;
+			if (t.name == name)
+			{
+				Collider collider = t.GetComponent<Collider>();
+				return Camera.main.WorldToScreenPoint(collider != null ? collider.bounds.center : t.position);
+			}
+		}
+		return new Vector3(-1f, -1f, 0f);
+	}
+
+	void PrintScreen()
+	{
+		output.WriteLine("level " + EngineHost.loadedLevel);
+		foreach (UnityEngine.Object obj in UnityEngine.Object.FindObjectsOfType(typeof(Graphic)))
+		{
+			Graphic graphic = (Graphic)obj;
+			if (!graphic.enabled || graphic.drawnAlpha <= 0f || graphic.color.a <= 0f || !Visible(graphic.transform))
+				continue;
+			Text text = graphic as Text;
+			if (text == null)
+				output.WriteLine(graphic.name);
+			else if (text.text.Length > 0)
+				output.WriteLine(text.name + ": " + text.text);
+		}
+	}
+
+	static bool Visible(Transform t)
+	{
+		for (; t != null; t = t.parent)
+		{
+			CanvasGroup group = t.GetComponent<CanvasGroup>();
+			if (group != null && group.alpha <= 0f)
+				return false;
+		}
+		return true;
+	}
+}
