@@ -71,6 +71,12 @@ public class Player
 				toggle.isOn = !toggle.isOn;
 			Frames(1);
 			break;
+		case "debug":
+			Transform cam = Camera.main.transform;
+			output.WriteLine("cam " + cam.position + " rot " + cam.rotation.eulerAngles + " point1 " + PointOf("1") + " mouse " + Input.mousePosition);
+			Game g = GameObject.FindWithTag("GameController").GetComponent<Game>();
+			output.WriteLine("room " + g.CurrentRoom + " oxygen " + g.CurrentOxygen + " meter " + g.monsterController.monsterMeter + " blocks " + g.blockController.currentBlockProgress + " fuel " + g.torch1.GetFuel());
+			break;
 		case "screen":
 			PrintScreen();
 			break;
@@ -130,18 +136,16 @@ public class Player
 		return true;
 	}
 
+	// The screen point of the collider of that name (a tunnel, a block, the vent's start button), or the middle of the screen.
 	static Vector3 PointOf(string name)
 	{
 		if (name == null)
 			return new Vector3(Screen.width / 2f, Screen.height / 2f, 0f);
-		foreach (UnityEngine.Object obj in UnityEngine.Object.FindObjectsOfType(typeof(Transform)))
+		foreach (UnityEngine.Object obj in UnityEngine.Object.FindObjectsOfType(typeof(Collider)))
 		{
-			Transform t = (Transform)obj;
-			if (t.name == name)
-			{
-				Collider collider = t.GetComponent<Collider>();
-				return Camera.main.WorldToScreenPoint(collider != null ? collider.bounds.center : t.position);
-			}
+			Collider collider = (Collider)obj;
+			if (collider.name == name)
+				return Camera.main.WorldToScreenPoint(collider.bounds.center);
 		}
 		return new Vector3(-1f, -1f, 0f);
 	}

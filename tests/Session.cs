@@ -1,0 +1,119 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// One run of the player, as a user starts it: level 0 loaded, commands typed, what the game logs captured.
+public sealed class Session : IDisposable
+{
+	readonly StringWriter log = new StringWriter();
+	public Player Player;
+
+	public Session(string prefsPath = null)
+	{
+		EngineHost.Reset();
+		EngineHost.prefsPath = prefsPath ?? Path.Combine(Path.GetTempPath(), "fns-" + Guid.NewGuid() + ".json");
+		Console.SetOut(log);
+		Player = new Player(log);
+		Player.Start();
+	}
+
+	public string Log { get { return log.ToString(); } }
+
+	public int Count(string logged)
+	{
+		return Log.Split(logged).Length - 1;
+	}
+
+	public PlayerPreferences Prefs { get { return GameObject.FindWithTag("PlayerPreferences").GetComponent<PlayerPreferences>(); } }
+
+	public Game Game { get { return GameObject.FindWithTag("GameController").GetComponent<Game>(); } }
+
+	public Menu Menu { get { return GameObject.FindWithTag("MenuController").GetComponent<Menu>(); } }
+
+	public void Run(params string[] commands)
+	{
+		foreach (string command in commands)
+			Player.Run(command);
+	}
+
+	public string Screen()
+	{
+		int start = log.GetStringBuilder().Length;
+		Player.Run("screen");
+		return log.ToString().Substring(start);
+	}
+
+	// From the menu, a new game, until the night has started in the tunnels room.
+	public void StartNight()
+	{
+		Run("wait 1", "click OnClickStartNewGame", "wait 9");
+	}
+
+	// A restart of the application: the engine starts over and reads what was saved.
+	public void Restart()
+	{
+		string path = EngineHost.prefsPath;
+		EngineHost.Reset();
+		EngineHost.prefsPath = path;
+		Player = new Player(log);
+		Player.Start();
+	}
+
+	// Single frames until the level is loaded: its objects are awake, not yet started, so a test can set scene values.
+	public void UntilLevel(int level)
+	{
+		while (EngineHost.loadedLevel != level)
+			Player.Run("wait 0.01");
+	}
+
+	public bool Exists(string name)
+	{
+		foreach (UnityEngine.Object obj in UnityEngine.Object.FindObjectsOfType(typeof(Transform)))
+		{
+			if (obj.name == name)
+				return true;
+		}
+		return false;
+	}
+
+	// Tunes the night so that one wall is the whole dig, the bomb goes off after the given seconds, and starts it.
+	public void StartShortNight(int bombTimer)
+	{
+		NightSettings[] nights = Prefs.NightsSettings;
+		for (int i = 0; i < nights.Length; i++)
+		{
+			nights[i].totalBlocks = 6;
+			nights[i].blockLives = 1;
+			nights[i].blockCrackEffect = 1;
+			nights[i].bombTimer = bombTimer;
+		}
+		StartNight();
+	}
+
+	public void DigWall()
+	{
+		for (int i = 0; i < 6; i++)
+			Run("hold Block" + i, "wait 1");
+		Run("up", "wait 1");
+	}
+
+	// The whole escape: dig, set the bomb, wait in the tunnels room for the blast, walk out through the blown tunnel.
+	public void Escape()
+	{
+		Run("click OnClickButtonDigRoom", "wait 2");
+		DigWall();
+		Run("click OnClickButtonTunnelsRoom", "wait 2");
+		while (!Game.IsEnd)
+			Run("wait 1");
+		Run("click OnClickButtonDigRoom", "wait 8");
+	}
+
+	public void Dispose()
+	{
+		Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+		File.Delete(EngineHost.prefsPath);
+	}
+}
