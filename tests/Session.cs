@@ -96,7 +96,7 @@ public sealed class Session : IDisposable
 	public void DigWall()
 	{
 		for (int i = 0; i < 6; i++)
-			Run("hold Block" + i, "wait 1");
+			Run("hold Block" + i, "wait 1.5");
 		Run("up", "wait 1");
 	}
 
