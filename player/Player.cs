@@ -35,14 +35,14 @@ public class Player
 			Wait(float.Parse(name, CultureInfo.InvariantCulture));
 			break;
 		case "click":
-			Button button = Find<Button>(name, true);
+			Button button = Find<Button>(name);
 			if (button != null)
 				button.onClick.Invoke();
 			Frames(1);
 			break;
 		case "press":
 		case "release":
-			HoldButton held = Find<HoldButton>(name, true);
+			HoldButton held = Find<HoldButton>(name);
 			if (held != null)
 				(words[0] == "press" ? held.onPress : held.onRelease).Invoke();
 			Frames(1);
@@ -66,16 +66,10 @@ public class Player
 			Frames(1);
 			break;
 		case "toggle":
-			Toggle toggle = Find<Toggle>(name, true);
+			Toggle toggle = Find<Toggle>(name);
 			if (toggle != null)
 				toggle.isOn = !toggle.isOn;
 			Frames(1);
-			break;
-		case "debug":
-			Transform cam = Camera.main.transform;
-			output.WriteLine("cam " + cam.position + " rot " + cam.rotation.eulerAngles + " point1 " + PointOf("1") + " mouse " + Input.mousePosition);
-			Game g = GameObject.FindWithTag("GameController").GetComponent<Game>();
-			output.WriteLine("room " + g.CurrentRoom + " oxygen " + g.CurrentOxygen + " meter " + g.monsterController.monsterMeter + " blocks " + g.blockController.currentBlockProgress + " fuel " + g.torch1.GetFuel());
 			break;
 		case "screen":
 			PrintScreen();
@@ -114,12 +108,12 @@ public class Player
 	}
 
 	// The first object of that name that the user can reach: active, enabled, and not in a hidden or locked group.
-	static T Find<T>(string name, bool reachable) where T : Behaviour
+	static T Find<T>(string name) where T : Behaviour
 	{
 		foreach (UnityEngine.Object obj in UnityEngine.Object.FindObjectsOfType(typeof(T)))
 		{
 			T found = (T)obj;
-			if (found.name == name && found.enabled && (!reachable || Reachable(found.transform)))
+			if (found.name == name && found.enabled && Reachable(found.transform))
 				return found;
 		}
 		return null;

@@ -14,7 +14,7 @@ namespace Soomla.Store
 	{
 		public static void Initialize(IStoreAssets assets)
 		{
-			StoreInfo.SetGoods(assets == null ? null : assets.GetGoods());
+			StoreInfo.SetGoods(assets.GetGoods());
 			if (StoreEvents.OnSoomlaStoreInitialized != null)
 			{
 				StoreEvents.OnSoomlaStoreInitialized();
@@ -29,16 +29,7 @@ namespace Soomla.Store
 		internal static void SetGoods(VirtualGood[] newGoods)
 		{
 			goods.Clear();
-			if (newGoods != null)
-			{
-				foreach (VirtualGood good in newGoods)
-				{
-					if (good != null)
-					{
-						goods.Add(good);
-					}
-				}
-			}
+			goods.AddRange(newGoods);
 		}
 
 		public static PurchasableVirtualItem GetPurchasableItemWithProductId(string productId)
@@ -46,7 +37,7 @@ namespace Soomla.Store
 			foreach (VirtualGood good in goods)
 			{
 				PurchaseWithMarket purchase = good.PurchaseType as PurchaseWithMarket;
-				if (purchase != null && purchase.MarketItem != null && purchase.MarketItem.ProductId == productId)
+				if (purchase != null && purchase.MarketItem.ProductId == productId)
 				{
 					return good;
 				}

@@ -4,15 +4,8 @@ namespace Soomla.Store
 {
 	public class VirtualItem
 	{
-		public string Name { get; private set; }
-		public string Description { get; private set; }
-		public string ItemId { get; private set; }
-
 		public VirtualItem(string name, string description, string itemId)
 		{
-			Name = name;
-			Description = description;
-			ItemId = itemId;
 		}
 	}
 
@@ -84,15 +77,13 @@ namespace Soomla.Store
 	public class MarketItem
 	{
 		public string ProductId { get; private set; }
-		public double Price { get; private set; }
+
 		// Filled in by the market in the real plug-in; no market answers here.
-		public string MarketPriceAndCurrency { get; set; }
+		public string MarketPriceAndCurrency { get { return string.Empty; } }
 
 		public MarketItem(string productId, double price)
 		{
 			ProductId = productId;
-			Price = price;
-			MarketPriceAndCurrency = string.Empty;
 		}
 	}
 }

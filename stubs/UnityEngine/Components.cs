@@ -179,17 +179,13 @@ namespace UnityEngine
 		public void AddRelativeTorque(Vector3 torque) { }
 	}
 
-	public class Collider : Component
+	public abstract class Collider : Component
 	{
 		public bool enabled = true;
 
-		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
+		public abstract Bounds bounds { get; }
 
-		internal virtual bool Raycast(Ray ray, float maxDistance, out RaycastHit hit)
-		{
-			hit = new RaycastHit();
-			return false;
-		}
+		internal abstract bool Raycast(Ray ray, float maxDistance, out RaycastHit hit);
 	}
 
 	public sealed class BoxCollider : Collider
@@ -300,13 +296,7 @@ namespace UnityEngine
 
 	public sealed class Texture2D : Texture
 	{
-		public readonly int width, height;
-
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
-		{
-			this.width = width;
-			this.height = height;
-		}
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) { }
 
 		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
 		public void Apply() { }

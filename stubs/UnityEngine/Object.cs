@@ -89,8 +89,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name, params Type[] components)
 		{
 			this.name = name;
@@ -204,7 +202,6 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 
 		public Transform transform { get { return gameObject.transform; } }
-		public string tag { get { return gameObject.tag; } }
 
 		internal override bool IsAlive { get { return !destroyed && !gameObject.destroyed; } }
 
