@@ -11,10 +11,10 @@ public sealed class Session : IDisposable
 	readonly StringWriter log = new StringWriter();
 	public Player Player;
 
-	public Session(string prefsPath = null)
+	public Session()
 	{
 		EngineHost.Reset();
-		EngineHost.prefsPath = prefsPath ?? Path.Combine(Path.GetTempPath(), "fns-" + Guid.NewGuid() + ".json");
+		EngineHost.prefsPath = Path.Combine(Path.GetTempPath(), "fns-" + Guid.NewGuid() + ".json");
 		Console.SetOut(log);
 		Player = new Player(log);
 		Player.Start();
