@@ -112,7 +112,7 @@ public class PartsTests
 			Image warning = s.Game.digRedWarning[0];
 			Vector3 scale = warning.transform.localScale;
 			s.Run("click OnClickButtonTunnelsRoom");
-			while (!s.Game.IsEnd)
+			for (int i = 0; i < 300 && !s.Game.IsEnd; i++)
 				s.Run("wait 0.1");
 			Assert.True(s.Game.bombController.explosionLight.myLightImage.enabled);
 			s.Run("wait 1");

@@ -106,7 +106,7 @@ public sealed class Session : IDisposable
 		Run("click OnClickButtonDigRoom", "wait 2");
 		DigWall();
 		Run("click OnClickButtonTunnelsRoom", "wait 2");
-		while (!Game.IsEnd)
+		for (int i = 0; i < 60 && !Game.IsEnd; i++)
 			Run("wait 1");
 		Run("click OnClickButtonDigRoom", "wait 8");
 	}
