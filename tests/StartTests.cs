@@ -37,9 +37,11 @@ public class StartTests
 			Assert.Equal(3, s.Prefs.SavedProgress);
 			Assert.Equal(3, s.Prefs.WinCount);
 			s.Prefs.WinCount = 4;
+			s.Prefs.SetDieNight(true);
 			s.Run("quit");
 			s.Restart();
 			Assert.Equal(4, s.Prefs.WinCount);
+			Assert.Equal(1, s.Prefs.DeathCountBomb);
 		}
 	}
 

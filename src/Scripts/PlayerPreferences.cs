@@ -74,6 +74,7 @@ public class PlayerPreferences : MonoBehaviour
 		savedProgress = GetIntValue("savedProgress",true,"0");
 		iapPurchased = GetIntValue("iapPurchased",true,"0");
 		deathCount = GetIntValue("deathCount",true,"0");
+		deathCountBomb = GetIntValue("deathCountBomb",true,"0");
 		winCount = GetIntValue("winCount",true,"0");
 		isRated = GetBoolValue("isRated",true,"0");
 		isFirstStart = GetBoolValue("isFirstStart",true,"0");
@@ -112,6 +113,7 @@ public class PlayerPreferences : MonoBehaviour
 		SetBoolValue("isRated",isRated);
 		SetBoolValue("isFirstStart",isFirstStart);
 		SetIntValue("deathCount",(int)deathCount);
+		SetIntValue("deathCountBomb",(int)deathCountBomb);
 		SetIntValue("winCount",(int)winCount);
 		SetIntValue("escape1wins",(int)escape1wins);
 		SetIntValue("escape1deaths",(int)escape1deaths);
