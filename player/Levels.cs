@@ -162,9 +162,12 @@ public static class Levels
 		gameObject.tag = "GameController";
 		Game game = gameObject.AddComponent<Game>();
 		game.hands = Make("hands", camera.transform);
+		game.hands.transform.localPosition = new Vector3(0f, -0.2f, 0.6f);
+		game.hands.AddComponent<MeshRenderer>();
 		game.hands.SetActive(false);
 
-		// the rooms: the tunnels room faces the four tunnels, the vent is to the left and the dig to the right
+		// the rooms: the tunnels room faces the four tunnels, the vent is to the left and the dig to the right, each out of
+		// the others' view
 		CameraTransitions transitions = Make("CameraTransitions", null).AddComponent<CameraTransitions>();
 		game.cameraTransitions = transitions;
 		transitions.mainCamera = camera.transform;
@@ -173,8 +176,8 @@ public static class Levels
 		transitions.tunnel2 = Point("tunnel2", null, new Vector3(-1f, 1.6f, 8f));
 		transitions.tunnel3 = Point("tunnel3", null, new Vector3(1f, 1.6f, 8f));
 		transitions.tunnel4 = Point("tunnel4", null, new Vector3(3f, 1.6f, 8f));
-		transitions.ventMachine = Point("ventMachine", null, new Vector3(-10f, 1.6f, 0f));
-		transitions.dig = Point("dig", null, new Vector3(10f, 1.6f, 0f));
+		transitions.ventMachine = Point("ventMachine", null, new Vector3(-30f, 1.6f, 0f));
+		transitions.dig = Point("dig", null, new Vector3(30f, 1.6f, 0f));
 		transitions.digPoints = new Transform[] { Point("0", transitions.dig, Vector3.zero), Point("1", transitions.dig, new Vector3(0f, 0f, 2.62867f)) };
 		transitions.digExplodedPoints = new Transform[] { Point("exploded1", transitions.dig, new Vector3(0f, 0f, 40f)), Point("exploded2", transitions.dig, new Vector3(0f, 0f, 42.62867f)) };
 
@@ -198,7 +201,7 @@ public static class Levels
 		game.ventButtonColliders = ventColliders;
 		GameObject ventStart = Make("ventStartButton", ventColliders.transform);
 		ventStart.layer = 8;
-		ventStart.transform.position = new Vector3(-10f, 1.3f, 2f);
+		ventStart.transform.position = new Vector3(-30f, 1.3f, 2f);
 		ventStart.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.2f);
 		game.ventStartButton = ventStart.transform;
 		Material oxygenMaterial = new Material("oxygenSegment");
@@ -207,22 +210,28 @@ public static class Levels
 		for (int i = 0; i < 10; i++)
 		{
 			game.oxygenSegments[i] = Make("oxygenSegment" + i, null);
+			game.oxygenSegments[i].transform.position = new Vector3(-30.6f, 1.1f + i * 0.1f, 2.5f);
 			game.oxygenSegments[i].AddComponent<MeshRenderer>().sharedMaterial = oxygenMaterial;
 			game.powerSegments[i] = Make("powerSegment" + i, null);
+			game.powerSegments[i].transform.position = new Vector3(-29.4f, 1.1f + i * 0.1f, 2.5f);
 			game.powerSegments[i].AddComponent<MeshRenderer>();
 		}
 		FanMachine fans = Make("FanMachine", null).AddComponent<FanMachine>();
-		fans.fan1 = Make("fan1", fans.transform).transform;
-		fans.fan2 = Make("fan2", fans.transform).transform;
+		fans.transform.position = new Vector3(-30f, 2.4f, 3.5f);
+		fans.fan1 = Point("fan1", fans.transform, new Vector3(-0.6f, 0f, 0f));
+		fans.fan1.gameObject.AddComponent<MeshRenderer>();
+		fans.fan2 = Point("fan2", fans.transform, new Vector3(0.6f, 0f, 0f));
+		fans.fan2.gameObject.AddComponent<MeshRenderer>();
 		fans.fanStartClip = Clip("fanStart", 1f);
 		fans.fanStopClip = Clip("fanStop", 1f);
 		fans.myLoopAudio = Audio(Make("fanLoop", fans.transform), "fanLoop", 5f);
 		fans.myClickAudio = Audio(Make("fanClick", fans.transform), null, 0f);
 		game.fanMachine = fans;
 
-		// the dig: a wall of six blocks in front of the second dig point, the pickaxe and the bomb
+		// the dig: a wall of six blocks a dig step and a half ahead of the camera, so that the bomb set where the last wall
+		// stood is still in front of it once it has stepped in; the pickaxe and the bomb
 		BlockController wall = Make("BlockController", null).AddComponent<BlockController>();
-		wall.transform.position = transitions.dig.position + new Vector3(0f, 0f, 2.62867f + 1.5f);
+		wall.transform.position = transitions.dig.position + new Vector3(0f, 0f, 2.62867f * 2f + 1.5f);
 		for (int i = 0; i < 6; i++)
 		{
 			GameObject block = Make("Block" + i, wall.transform);
@@ -424,7 +433,8 @@ public static class Levels
 
 		IntroAnimation intro = Make("IntroAnimation", null).AddComponent<IntroAnimation>();
 		intro.cameraStartPivot = Point("cameraStartPivot", null, new Vector3(0f, 1.6f, -2f));
-		intro.introHandsPivot = Point("introHandsPivot", intro.cameraStartPivot, new Vector3(0f, -0.3f, 0.5f));
+		intro.introHandsPivot = Point("introHandsPivot", intro.cameraStartPivot, new Vector3(0f, -0.2f, 0.5f));
+		intro.introHandsPivot.gameObject.AddComponent<MeshRenderer>();
 		intro.introAudio = Audio(intro.gameObject, "introBreath", 4f);
 	}
 
@@ -574,10 +584,21 @@ public static class Levels
 		torch.fireExtinguish = Clip("fireExtinguish", 2f);
 		torch.myLight = Flicker(Make("torchLight", go.transform));
 		torch.myParticles = Make("fire", go.transform).AddComponent<ParticleSystem>();
-		torch.myParticlesSmoke = Make("smoke", go.transform).AddComponent<ParticleSystem>();
-		torch.myParticlesIgnite = Make("ignite", go.transform).AddComponent<ParticleSystem>();
+		torch.myParticlesSmoke = Burst(Make("smoke", go.transform), 2f);
+		torch.myParticlesIgnite = Burst(Make("ignite", go.transform), 0.5f);
 		torch.uiPivot = Point("uiPivot", go.transform, new Vector3(0f, 0.5f, -0.5f));
 		return torch;
+	}
+
+	// A particle system that the scripts play once: it does not play on awake nor loop.
+	static ParticleSystem Burst(GameObject go, float duration)
+	{
+		ParticleSystem burst = go.AddComponent<ParticleSystem>();
+		burst.playOnAwake = false;
+		burst.loop = false;
+		burst.duration = duration;
+		burst.startLifetime = 1f;
+		return burst;
 	}
 
 	static Wind MakeWind(RawImage fader, ParticleSystem[] fires, LightFlicker[] lights, Torch[] torches)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using UnityEngine;
@@ -8,6 +9,7 @@ using UnityEngine.UI;
 public class Player
 {
 	readonly TextWriter output;
+	HoldButton pressed;
 
 	public Player(TextWriter output)
 	{
@@ -41,10 +43,16 @@ public class Player
 			Frames(1);
 			break;
 		case "press":
+			pressed = Find<HoldButton>(name);
+			if (pressed != null)
+				pressed.onPress.Invoke();
+			Frames(1);
+			break;
 		case "release":
-			HoldButton held = Find<HoldButton>(name);
-			if (held != null)
-				(words[0] == "press" ? held.onPress : held.onRelease).Invoke();
+			// the pointer's up goes to the button that took its down, as in Unity
+			if (pressed != null)
+				pressed.onRelease.Invoke();
+			pressed = null;
 			Frames(1);
 			break;
 		case "tap":
@@ -107,7 +115,7 @@ public class Player
 		}
 	}
 
-	// The first object of that name that the user can reach: active, enabled, and not in a hidden or locked group.
+	// The first object of that name that the user can reach: active, enabled, and not in a group that is not interactable.
 	static T Find<T>(string name) where T : Behaviour
 	{
 		foreach (UnityEngine.Object obj in UnityEngine.Object.FindObjectsOfType(typeof(T)))
@@ -124,7 +132,7 @@ public class Player
 		for (; t != null; t = t.parent)
 		{
 			CanvasGroup group = t.GetComponent<CanvasGroup>();
-			if (group != null && (group.alpha <= 0f || !group.interactable))
+			if (group != null && !group.interactable)
 				return false;
 		}
 		return true;
@@ -158,6 +166,43 @@ public class Player
 			else if (text.text.Length > 0)
 				output.WriteLine(text.name + ": " + text.text);
 		}
+		Camera camera = Camera.main;
+		if (camera == null)
+			return;
+		// what the camera sees: each object in front of it and inside its view that is drawn or gives light
+		foreach (UnityEngine.Object obj in UnityEngine.Object.FindObjectsOfType(typeof(Transform)))
+		{
+			Transform t = (Transform)obj;
+			Vector3 point = camera.WorldToScreenPoint(t.position);
+			if (point.z <= 0f || point.x < 0f || point.x > Screen.width || point.y < 0f || point.y > Screen.height)
+				continue;
+			Light light = t.GetComponent<Light>();
+			Renderer renderer = t.GetComponent<Renderer>();
+			ParticleSystem particles = t.GetComponent<ParticleSystem>();
+			if (light != null && light.enabled && light.intensity > 0f)
+				output.WriteLine(PathOf(t) + " " + light.intensity.ToString("0.00", CultureInfo.InvariantCulture));
+			else if (particles != null ? particles.isPlaying : renderer != null && renderer.enabled)
+				output.WriteLine(PathOf(t) + (renderer != null ? ValuesOf(renderer.instance) : ""));
+		}
+	}
+
+	static string PathOf(Transform t)
+	{
+		return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+	}
+
+	// The values that the scripts set on a renderer's own material, a colour by its alpha.
+	static string ValuesOf(Material material)
+	{
+		string values = "";
+		if (material == null)
+			return values;
+		foreach (KeyValuePair<int, Vector4> pair in material.properties)
+		{
+			string property = Shader.NameOf(pair.Key);
+			values += " " + property + " " + (property == "_Color" ? pair.Value.w : pair.Value.x).ToString("0.##", CultureInfo.InvariantCulture);
+		}
+		return values;
 	}
 
 	static bool Visible(Transform t)

@@ -10,5 +10,7 @@ public static class Program
 		while ((line = Console.ReadLine()) != null && player.Run(line))
 		{
 		}
+		// the end of the input closes the application as "quit" does
+		player.Run("quit");
 	}
 }

@@ -56,17 +56,26 @@ public class GameTests
 		{
 			s.Prefs.NightsSettings[0].fuelAmount = 10f;
 			s.Prefs.NightsSettings[0].fuelAddIncrement = 5f;
-			s.Prefs.NightsSettings[0].torchStartFuel = 50f;
+			s.Prefs.NightsSettings[0].torch1Capacity = 200f;
+			s.Prefs.NightsSettings[0].torch1Consumption = 0f;
 			s.StartNight();
 			s.Game.torch1.TurnOff(true);
 			s.Run("tap 1", "wait 2");
-			Assert.Contains("fuelSegment9", s.Screen());
-			float before = s.Game.torch1.GetFuel();
+			string before = s.Screen();
+			Assert.Contains("fuelSegment9", before);
+			Assert.Contains("Torch1/smoke", before);
+			Assert.DoesNotContain("Torch1/fire", before);
+			float fuel = s.Game.torch1.GetFuel();
+			// the first press with the torch above 95 fades the button's hint; its release still reaches it
 			s.Run("press buttonAddFuel", "wait 3", "release buttonAddFuel", "wait 1");
+			Assert.False(s.Game.fuelScale.enabled);
 			Assert.False(s.Game.torch1.IsWinded);
-			Assert.True(s.Game.torch1.GetFuel() > before + 5f);
-			Assert.DoesNotContain("fuelSegment9", s.Screen());
-			Assert.DoesNotContain("fuelSegment0", s.Screen());
+			Assert.True(s.Game.torch1.GetFuel() > fuel + 5f);
+			string after = s.Screen();
+			Assert.DoesNotContain("fuelSegment9", after);
+			Assert.DoesNotContain("fuelSegment0", after);
+			Assert.Contains("Torch1/fire", after);
+			Assert.Contains("Torch1/torchLight", after);
 		}
 	}
 
@@ -86,6 +95,7 @@ public class GameTests
 			int winded = System.Array.FindAll(torches, t => t.IsWinded).Length;
 			Assert.Equal(2, winded);
 			Assert.All(System.Array.FindAll(torches, t => t.IsWinded), t => Assert.False(t.myLight.GetComponent<Light>().enabled));
+			Assert.Equal(2, s.Screen().Split("/fire").Length - 1);
 		}
 	}
 
@@ -126,7 +136,9 @@ public class GameTests
 			s.DigWall();
 			Assert.Equal(12, s.Game.blockController.currentBlockProgress);
 			Assert.True(s.Game.bombController.IsSet);
-			Assert.DoesNotContain("digHintText", s.Screen());
+			string screen = s.Screen();
+			Assert.DoesNotContain("digHintText", screen);
+			Assert.Contains("BombController/bomb/bombLight _Emission", screen);
 		}
 	}
 
@@ -232,11 +244,12 @@ public class GameTests
 		using (Session s = new Session())
 		{
 			s.StartNight();
-			s.Run("tap 2", "wait 6");
+			// the second Scare fades the button's hint; the third still reaches it
+			s.Run("tap 2", "wait 2", "click buttonScare", "wait 1.1", "click buttonScare", "wait 6");
 			s.Game.monsterController.monsterMeter = 50f;
 			s.Run("click buttonScare");
 			Assert.True(s.Game.monsterController.monsterMeter < 46f);
-			Assert.True(s.Game.hands.activeSelf);
+			Assert.Contains("Main Camera/hands", s.Screen());
 			s.Run("wait 1.1");
 			Assert.False(s.Game.hands.activeSelf);
 		}

@@ -52,7 +52,7 @@ namespace UnityEngine
 		public bool enabled = true;
 		public Material sharedMaterial;
 		public string sortingLayerName = "Default";
-		[NonSerialized] Material instance;
+		[NonSerialized] internal Material instance;
 
 		// The first use gives this renderer its own copy of the shared material, as in Unity.
 		public Material material
@@ -72,7 +72,7 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		readonly Dictionary<int, Vector4> properties = new Dictionary<int, Vector4>();
+		internal readonly Dictionary<int, Vector4> properties = new Dictionary<int, Vector4>();
 
 		public Material(string contents) { name = contents; }
 
@@ -114,6 +114,16 @@ namespace UnityEngine
 				ids[name] = id = ids.Count + 1;
 			return id;
 		}
+
+		internal static string NameOf(int id)
+		{
+			foreach (KeyValuePair<string, int> pair in ids)
+			{
+				if (pair.Value == id)
+					return pair.Key;
+			}
+			return null;
+		}
 	}
 
 	public sealed class ParticleSystem : Component
@@ -121,10 +131,23 @@ namespace UnityEngine
 		public float emissionRate = 10f;
 		public float startLifetime = 5f;
 		public float startSize = 1f;
-		public bool isPlaying { get; private set; }
+		public bool loop = true;
+		public float duration = 5f;
+		public bool playOnAwake = true;
+		[NonSerialized] internal bool awoken;
+		[NonSerialized] bool playing;
+		[NonSerialized] float playTime;
 
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		// One that does not loop stops emitting after its duration and is done when its last particles have lived.
+		public bool isPlaying { get { return playing && (loop || EngineHost.time - playTime < duration + startLifetime); } }
+
+		public void Play()
+		{
+			playing = true;
+			playTime = EngineHost.time;
+		}
+
+		public void Stop() { playing = false; }
 	}
 
 	public sealed class ParticleEmitter : Component

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): the host's side of the engine. It keeps the scene's objects,
 // runs their lifecycle (Awake, OnEnable, Start, Update, coroutines, OnPostRender, OnDisable, OnDestroy) frame by frame,
+// plays the particle systems that play on awake,
 // loads the levels that the host registers (in place of scene files) and takes the host's input for each frame.
 using System;
 using System.Collections;
@@ -237,6 +238,13 @@ namespace UnityEngine
 				MonoBehaviour mb = c as MonoBehaviour;
 				if ((object)mb != null && mb.IsAlive && go.activeInHierarchy)
 					Wake(mb);
+				ParticleSystem ps = c as ParticleSystem;
+				if ((object)ps != null && !ps.awoken)
+				{
+					ps.awoken = true;
+					if (ps.playOnAwake)
+						ps.Play();
+				}
 			}
 			foreach (Transform child in go.transform.children.ToArray())
 				Activate(child.gameObject);
