@@ -20,8 +20,20 @@ public static class Levels
 		GameObject preferences = Make("PlayerPreferences", null);
 		preferences.tag = "PlayerPreferences";
 		PlayerPreferences playerPrefs = preferences.AddComponent<PlayerPreferences>();
+		// the five nights: the code's values, but for what a night that can be played and won needs: a dig of four walls
+		// (five breakable blocks each) that leaves time to tend the torches and the vent, Add Fuel that refills a torch in
+		// a few seconds, a monster that torches kept burning and scares hold off, and more off for a scare that drives eyes away
 		for (int i = 0; i < playerPrefs.NightsSettings.Length; i++)
-			playerPrefs.NightsSettings[i] = new NightSettings(true);
+		{
+			NightSettings night = new NightSettings(true);
+			night.totalBlocks = 20;
+			night.blockLives = 5;
+			night.blockCrackEffect = 1;
+			night.fuelAddIncrement = 20f;
+			night.monsterMeterIncrement = 0.25f;
+			night.monsterMeterScareOffBonus = 5f;
+			playerPrefs.NightsSettings[i] = night;
+		}
 		Make("GamePreferences", null).AddComponent<GamePreferences>();
 	}
 
@@ -228,7 +240,7 @@ public static class Levels
 		fans.myClickAudio = Audio(Make("fanClick", fans.transform), null, 0f);
 		game.fanMachine = fans;
 
-		// the dig: a wall of six blocks a dig step and a half ahead of the camera, so that the bomb set where the last wall
+		// the dig: a wall of six blocks, the top middle one rock that does not break, a dig step and a half ahead of the camera, so that the bomb set where the last wall
 		// stood is still in front of it once it has stepped in; the pickaxe and the bomb
 		BlockController wall = Make("BlockController", null).AddComponent<BlockController>();
 		wall.transform.position = transitions.dig.position + new Vector3(0f, 0f, 2.62867f * 2f + 1.5f);
@@ -240,6 +252,7 @@ public static class Levels
 			block.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
 			Block b = block.AddComponent<Block>();
 			b.myID = i;
+			b.isBreakable = i != 4;
 			b.blockFace = Make("blockFace", block.transform).AddComponent<MeshRenderer>();
 			b.blockFace.transform.localPosition = new Vector3(0f, 0f, -0.25f);
 			wall.blocks[i] = b;

@@ -122,7 +122,7 @@ public class GameTests
 	{
 		using (Session s = new Session())
 		{
-			s.Prefs.NightsSettings[0].totalBlocks = 12;
+			s.Prefs.NightsSettings[0].totalBlocks = 10;
 			s.Prefs.NightsSettings[0].blockLives = 2;
 			s.Prefs.NightsSettings[0].blockCrackEffect = 1;
 			s.StartNight();
@@ -130,11 +130,11 @@ public class GameTests
 			Vector3 start = Camera.main.transform.position;
 			s.DigWall();
 			s.Run("wait 2");
-			Assert.Equal(6, s.Game.blockController.currentBlockProgress);
+			Assert.Equal(5, s.Game.blockController.currentBlockProgress);
 			Assert.Equal(2.62867f, Camera.main.transform.position.z - start.z, 2);
 			Assert.False(s.Game.bombController.IsSet);
 			s.DigWall();
-			Assert.Equal(12, s.Game.blockController.currentBlockProgress);
+			Assert.Equal(10, s.Game.blockController.currentBlockProgress);
 			Assert.True(s.Game.bombController.IsSet);
 			string screen = s.Screen();
 			Assert.DoesNotContain("digHintText", screen);
@@ -272,8 +272,10 @@ public class GameTests
 			s.Run("wait 6", "tap 1", "wait 2");
 			Eyes shown = (Eyes)Object.FindObjectsOfType(typeof(Eyes))[0];
 			Assert.True(shown.eyes[0].material.GetColor("_Color").a > 0.9f);
+			s.Game.monsterController.monsterMeter = 50f;
 			s.Run("click buttonScare", "wait 1.1");
 			Assert.False(shown);
+			Assert.True(s.Game.monsterController.monsterMeter < 42f);
 		}
 	}
 
@@ -316,12 +318,14 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J24_ContinueAfterAVictoryIsTheNextNight()
+	public void J24_TheLevelsFirstNightIsWonAndContinueIsTheNextNight()
 	{
 		using (Session s = new Session())
 		{
-			s.StartShortNight(20);
-			s.Escape();
+			s.StartNight();
+			s.WinNight();
+			Assert.True(s.Game.IsWin);
+			Assert.Contains("escapeNumberNext: 2", s.Screen());
 			s.Run("click OnClickButtonContinue", "wait 6");
 			Assert.Equal(2, EngineHost.loadedLevel);
 			Assert.Contains("nightLabel: ESCAPE 2", s.Screen());

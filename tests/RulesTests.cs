@@ -131,10 +131,9 @@ public class RulesTests
 			s.Prefs.NightsSettings[0].blockCrackEffect = 2;
 			s.StartNight();
 			Block[] blocks = s.Game.blockController.blocks;
-			blocks[1].isBreakable = false;
 			for (int i = 0; i < 10; i++)
-				blocks[1].Hit();
-			Assert.True(blocks[1].gameObject.activeSelf);
+				blocks[4].Hit();
+			Assert.True(blocks[4].gameObject.activeSelf);
 			blocks[0].Hit();
 			Assert.Equal(0f, blocks[0].blockFace.material.GetColor("_Crack").r);
 			blocks[0].Hit();
@@ -144,7 +143,7 @@ public class RulesTests
 			Assert.False(blocks[0].gameObject.activeSelf);
 			Assert.Equal(1, s.Game.blockController.currentBlockProgress);
 			Vector3 wall = s.Game.blockController.transform.position;
-			foreach (Block b in new[] { blocks[2], blocks[3], blocks[4], blocks[5] })
+			foreach (Block b in new[] { blocks[1], blocks[2], blocks[3], blocks[5] })
 			{
 				for (int i = 0; i < 3; i++)
 					b.Hit();
@@ -194,7 +193,7 @@ public class RulesTests
 			s.Run("wait 1");
 			s.Prefs.WinCount = 1;
 			NightSettings night = s.Prefs.NightsSettings[4];
-			night.totalBlocks = 6;
+			night.totalBlocks = 5;
 			night.blockLives = night.blockCrackEffect = 1;
 			night.bombTimer = 20;
 			s.Prefs.NightsSettings[4] = night;

@@ -85,7 +85,7 @@ public sealed class Session : IDisposable
 		NightSettings[] nights = Prefs.NightsSettings;
 		for (int i = 0; i < nights.Length; i++)
 		{
-			nights[i].totalBlocks = 6;
+			nights[i].totalBlocks = 5;
 			nights[i].blockLives = 1;
 			nights[i].blockCrackEffect = 1;
 			nights[i].bombTimer = bombTimer;
@@ -108,6 +108,27 @@ public sealed class Session : IDisposable
 		Run("click OnClickButtonTunnelsRoom", "wait 2");
 		for (int i = 0; i < 60 && !Game.IsEnd; i++)
 			Run("wait 1");
+		Run("click OnClickButtonDigRoom", "wait 8");
+	}
+
+	// A night of the level's own data, played as the README tells: a wall dug at a time, then each torch refilled and
+	// the monster scared off, the vent run every other round, until the bomb has gone off; then out through the blown tunnel.
+	public void WinNight()
+	{
+		for (int round = 0; !Game.IsEnd; round++)
+		{
+			if (!Game.bombController.IsSet)
+			{
+				Run("click OnClickButtonDigRoom", "wait 2");
+				foreach (int block in new[] { 0, 1, 2, 3, 5 })
+					Run("hold Block" + block, "wait 3.2");
+				Run("up", "click OnClickButtonTunnelsRoom", "wait 3");
+			}
+			for (int tunnel = 1; tunnel <= 4; tunnel++)
+				Run("tap " + tunnel, "wait 1", "press buttonAddFuel", "wait 1.5", "release", "click buttonScare", "wait 1.1", "click OnClickButtonTunnelsRoom", "wait 1");
+			if (round % 2 == 1)
+				Run("click OnClickButtonVentRoom", "wait 2", "hold ventStartButton", "wait 3", "up", "click OnClickButtonTunnelsRoom", "wait 2");
+		}
 		Run("click OnClickButtonDigRoom", "wait 8");
 	}
 
