@@ -240,8 +240,9 @@ public static class Levels
 		fans.myClickAudio = Audio(Make("fanClick", fans.transform), null, 0f);
 		game.fanMachine = fans;
 
-		// the dig: a wall of six blocks, the top middle one rock that does not break, a dig step and a half ahead of the camera, so that the bomb set where the last wall
-		// stood is still in front of it once it has stepped in; the pickaxe and the bomb
+		// the dig: a wall of six blocks, the top middle one rock that does not break, a dig step and a half ahead of the
+		// camera, so that the bomb set where the last wall stood is still in front of it once it has stepped in; the
+		// pickaxe and the bomb
 		BlockController wall = Make("BlockController", null).AddComponent<BlockController>();
 		wall.transform.position = transitions.dig.position + new Vector3(0f, 0f, 2.62867f * 2f + 1.5f);
 		for (int i = 0; i < 6; i++)
