@@ -35,9 +35,11 @@ public class GameTests
 		using (Session s = new Session())
 		{
 			s.StartNight();
+			s.Game.cameraTransitions.tunnel3.rotation = Quaternion.Euler(0f, 90f, 0f);
 			s.Run("tap 3", "wait 3");
 			Assert.Equal(Rooms.tunnel3, s.Game.CurrentRoom);
 			Assert.True(Vector3.Distance(Camera.main.transform.position, s.Game.cameraTransitions.tunnel3.position) < 0.1f);
+			Assert.True(Quaternion.Angle(Camera.main.transform.rotation, s.Game.cameraTransitions.tunnel3.rotation) < 0.01f);
 			s.Run("click OnClickButtonTunnelsRoom", "wait 2", "click OnClickButtonVentRoom", "wait 2");
 			Assert.Equal(Rooms.vent, s.Game.CurrentRoom);
 			s.Run("key Escape", "wait 2", "click OnClickButtonDigRoom", "wait 2");
@@ -133,8 +135,16 @@ public class GameTests
 			Assert.Equal(5, s.Game.blockController.currentBlockProgress);
 			Assert.Equal(2.62867f, Camera.main.transform.position.z - start.z, 2);
 			Assert.False(s.Game.bombController.IsSet);
-			s.DigWall();
-			Assert.Equal(10, s.Game.blockController.currentBlockProgress);
+			// the last wall breaks and the player leaves in the same frame
+			for (int i = 0; i < 5; i++)
+				s.Run("hold Block" + i, "wait 1.5");
+			s.Run("hold Block5");
+			while (s.Game.blockController.currentBlockProgress < 10)
+				s.Run("wait 0.01");
+			s.Run("click OnClickButtonTunnelsRoom", "up", "wait 3");
+			Assert.Empty(EngineHost.exceptions);
+			Assert.True(Vector3.Distance(Camera.main.transform.position, s.Game.cameraTransitions.tunnels.position) < 0.1f);
+			s.Run("click OnClickButtonDigRoom", "wait 3");
 			Assert.True(s.Game.bombController.IsSet);
 			string screen = s.Screen();
 			Assert.DoesNotContain("digHintText", screen);
@@ -273,9 +283,15 @@ public class GameTests
 			Eyes shown = (Eyes)Object.FindObjectsOfType(typeof(Eyes))[0];
 			Assert.True(shown.eyes[0].material.GetColor("_Color").a > 0.9f);
 			s.Game.monsterController.monsterMeter = 50f;
+			prefab.showTimeoutMin = prefab.showTimeoutMax = 60f;
 			s.Run("click buttonScare", "wait 1.1");
 			Assert.False(shown);
 			Assert.True(s.Game.monsterController.monsterMeter < 42f);
+			// eyes that have not shown yet go too
+			s.Run("wait 1");
+			Eyes waiting = (Eyes)Object.FindObjectsOfType(typeof(Eyes))[0];
+			s.Run("click buttonScare", "wait 0.1");
+			Assert.False(waiting);
 		}
 	}
 

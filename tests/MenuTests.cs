@@ -28,12 +28,16 @@ public class MenuTests
 		using (Session s = new Session())
 		{
 			s.Prefs.DeathCount = 1;
-			s.Run("wait 1", "toggle introToggle", "click OnClickStartNewGame", "wait 6");
+			s.Run("wait 1");
+			s.Menu.introText[2].GetComponent<TypeWriter>().SetInstaText();
+			s.Run("toggle introToggle", "click OnClickStartNewGame", "wait 6");
 			Assert.Equal(1, EngineHost.loadedLevel);
 			string typing = s.Screen();
 			Assert.Contains("introText1: Five of us went down the mine that night.", typing);
 			Assert.Contains("introText2: Then", typing);
 			Assert.DoesNotContain("introText2: Then the tunnel fell in behind us.", typing);
+			s.Run("wait 3");
+			Assert.Contains("introText3: The others were gone.", s.Screen());
 			s.Run("tap", "wait 0.1");
 			Assert.Contains("introText7: And something in the dark, watching.", s.Screen());
 			s.Run("wait 10");
@@ -121,7 +125,7 @@ public class MenuTests
 			s.Run("click OnClickBackHelp", "wait 1");
 			Assert.DoesNotContain("helpText", s.Screen());
 			s.Run("click OnClickDifficultyEasy", "wait 1");
-			Assert.Contains("helpText", s.Screen());
+			Assert.Contains("OnClickBackDifficulty: BACK", s.Screen());
 		}
 	}
 

@@ -19,6 +19,7 @@ public class PartsTests
 		Assert.Equal(2.5f, (float)amount);
 		amount--;
 		Assert.Equal(1.5f, (float)amount);
+		Assert.Equal(0f, (float)new SecuredFloat());
 	}
 
 	static List<UIVertex> Letters(int count)
@@ -67,6 +68,7 @@ public class PartsTests
 			Assert.Equal(2, capture.capturedScreenList.Count);
 			Assert.Same(shots[2], capture.capturedScreenList[0]);
 			Assert.Same(shots[1], capture.capturedScreenList[1]);
+			Assert.True(shots[0] == null);
 			s.Run("wait 0.01");
 			Assert.Equal(2, capture.capturedScreenList.Count);
 		}
@@ -105,6 +107,12 @@ public class PartsTests
 			for (int i = 1; i < 6; i++)
 				s.Run("hold Block" + i, "wait 1.5");
 			s.Run("up", "wait 1");
+			// a second blink, of another property, started after the bomb's
+			MaterialBlink glow = new GameObject("glow").AddComponent<MaterialBlink>();
+			glow.renderers = new MeshRenderer[] { glow.gameObject.AddComponent<MeshRenderer>() };
+			glow.shaderProperty = "_Glow";
+			glow.curve = s.Game.bombController.bomb.GetComponent<MaterialBlink>().curve;
+			s.Run("wait 0.1");
 			MeshRenderer bombLight = s.Game.bombController.bomb.GetComponentInChildren<MeshRenderer>();
 			Color blink = bombLight.material.GetColor("_Emission");
 			s.Run("wait 0.3");

@@ -81,6 +81,7 @@ public class PickAxe : MonoBehaviour
 			{
 				if (!isHittingUpdate)
 				{
+					IdleShakeUpdate();
 					myPivot.localPosition = Vector3.Lerp(myPivot.localPosition, idlePosition + idleShakeCurrent, 0.075f);
 					myPivot.localRotation = Quaternion.Slerp(myPivot.localRotation, Quaternion.Euler(idleRotation), 0.075f);
 				}

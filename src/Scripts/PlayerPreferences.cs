@@ -198,7 +198,7 @@ public class PlayerPreferences : MonoBehaviour
 		brokenBlocks = (int)brokenBlocks + 1;
 		brokenBlocksCheck = brokenBlocksCheck + 1;
 		brokenBlocksToUpdate = (int)brokenBlocksToUpdate + 1;
-		if (brokenBlocksCheck > 10)
+		if (brokenBlocksCheck > 10 || forceUpdate)
 		{
 			brokenBlocksCheck = 0;
 			SendBrokenBlocks();

@@ -11,6 +11,7 @@ public class CaptureScreen : MonoBehaviour {
             shouldCapture = false;
             Texture texture = Capture (new Rect (0, 0, Screen.width, Screen.height), 0, 0);
             	if (capturedScreenList.Count + 1 > captureLimit) {	
+					Destroy (capturedScreenList[counter]);
 					capturedScreenList.RemoveAt (counter);
 					capturedScreenList.Insert (counter++, texture);
 					if (counter > captureLimit - 1) {

@@ -37,6 +37,8 @@ public struct SecuredFloat{
 	private float Value	{
 		get
 		{
+			if (myValue == null || myValue.Length == 0)
+				return 0f;
 			BIFUnion u = new BIFUnion ();
 			u.b1 = myValue [0];
 			u.b2 = myValue [1];

@@ -281,7 +281,10 @@ namespace UnityEngine
 			GameObject go = obj as GameObject;
 			if ((object)go == null)
 			{
-				DestroyComponent((Component)obj);
+				// a component, or an asset such as a material or a texture
+				if (obj is Component)
+					DestroyComponent((Component)obj);
+				obj.destroyed = true;
 				return;
 			}
 			foreach (Transform child in go.transform.children.ToArray())

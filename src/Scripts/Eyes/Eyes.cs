@@ -106,7 +106,11 @@ public class Eyes : MonoBehaviour {
             isShowing = false;
             if (showCount > 0) {
                 GenerateTimeShow();
+            } else {
+                isActive = false;
             }
+        } else if (forever) {
+            Destroy(gameObject);
         }
     }
 
@@ -122,7 +126,7 @@ public class Eyes : MonoBehaviour {
             yield return 0;
         }
 
-        if (showCount < 0) {
+        if (showCount <= 0) {
             Destroy(gameObject);
         }
     }
@@ -146,6 +150,9 @@ public class Eyes : MonoBehaviour {
 
     private void OnDestroy() {
         controller.EyesDestroyed(spawnIndex);
+        foreach (MeshRenderer eye in eyes) {
+            Destroy(eye.material);
+        }
     }
 
     public int SpawnIndex {

@@ -84,19 +84,19 @@ public class MonsterController : MonoBehaviour {
                         delta += monsterMeterTorchMinIncrement + (monsterMeterTorchMaxIncrement - monsterMeterTorchMinIncrement) * ((((game.torch4.IsWinded ? 0 : game.torch4.GetFuel()) - monsterMeterTorchTreshold) / -monsterMeterTorchTreshold));
                     }
 
-                    monsterMeter += Time.deltaTime * 4f * (monsterMeterIncrement + delta);
+                    monsterMeter += Time.deltaTime * 5f * (monsterMeterIncrement + delta);
                 }
                 if (curentScareOffDelay < monsterMeterScareOffDelay) {
-                    curentScareOffDelay += Time.deltaTime * 4f;
+                    curentScareOffDelay += Time.deltaTime * 5f;
                 }
 
                 if (game.CurrentRoom == Rooms.tunnels && monsterMeter > 0f) {
-                    monsterMeter -= Time.deltaTime * 4f * monsterMeterTunnelsDecrement;
+                    monsterMeter -= Time.deltaTime * 5f * monsterMeterTunnelsDecrement;
                 }
 
                 // when meter stays over the threshold long enough, launch random "die from monster"
                 if (monsterMeter > monsterMeterScareTreshold) {
-                    scareTimer += Time.deltaTime * 4f;
+                    scareTimer += Time.deltaTime * 5f;
                     if (scareTimer > monsterMeterScareTimer) {
                         KillScare();
                     }

@@ -103,7 +103,7 @@ public class CameraTransitions : MonoBehaviour {
                     } else
                     {                        
                         if (Vector3.Distance(mainCamera.position, digTargetPosition) < 0.01f) {
-                            if (Vector3.Angle(mainCamera.rotation.eulerAngles, digTargetRotation.eulerAngles) < 0.01f) {
+                            if (Quaternion.Angle(mainCamera.rotation, digTargetRotation) < 0.01f) {
                                 isInTransition = false;
 
                                 if (game.IsEnd && game.IsWin) {
@@ -132,7 +132,7 @@ public class CameraTransitions : MonoBehaviour {
                     } else
                     { 
                         if (Vector3.Distance(mainCamera.position, digTargetPosition) < 0.01f) {
-                            if (Vector3.Angle(mainCamera.rotation.eulerAngles, digTargetRotation.eulerAngles) < 0.01f) {
+                            if (Quaternion.Angle(mainCamera.rotation, digTargetRotation) < 0.01f) {
                                 isInTransition = false;
                             }
                         }
@@ -142,7 +142,7 @@ public class CameraTransitions : MonoBehaviour {
                     mainCamera.rotation = Quaternion.Slerp(mainCamera.rotation, target.rotation, 0.1f);
 
                     if (Vector3.Distance(mainCamera.position, target.position + resolutionOffsetCurrent) < 0.01f) {
-                        if (Vector3.Angle(mainCamera.rotation.eulerAngles, target.rotation.eulerAngles) < 0.01f) {
+                        if (Quaternion.Angle(mainCamera.rotation, target.rotation) < 0.01f) {
                             isInTransition = false;
                         }
                     }
@@ -158,7 +158,7 @@ public class CameraTransitions : MonoBehaviour {
         switch (room) {
             case Rooms.tunnels: {
                     if (lastRoom == Rooms.dig) {
-                        currentDigPoint = targetDigPoint;
+                        currentDigPoint = Math.Min(targetDigPoint, digPoints.Length - 1);
                     }
 
                     target = tunnels;

@@ -253,7 +253,7 @@ public class Game : MonoBehaviour
         wind.windChance = ns.torchOffChance;
         wind.windTimeoutMin = ns.torchOffDelayMin;
         wind.windTimeoutMax = ns.torchOffDelayMax;
-        scareLabel.enabled = false;
+        scareLabel.enabled = playerPrefs.scareInfo;
     }
 
     void Start ()
@@ -282,6 +282,9 @@ public class Game : MonoBehaviour
 
     void Update ()
     {
+        if (isPaused && extraRoom == Rooms.help && Input.GetKey (KeyCode.Escape))
+            OnClickButtonBackHelp ();
+
         if (!isPaused)
         {
             // Fog
@@ -292,6 +295,7 @@ public class Game : MonoBehaviour
         {
             // Warnings
             WarningCheck ();
+            UpdateScareLabel ();
             
             // Oxygen drain
             if (currentOxygen > 0)
@@ -582,6 +586,9 @@ public class Game : MonoBehaviour
 
         if (digYellowWarningActive)
             digYWTimer += Time.deltaTime;
+
+        if (digRedWarningActive)
+            digRWTimer += Time.deltaTime;
 
         if (shouldShowDigWarning && !bombController.IsSet && bombController.bombTimer <= 20)
         {
