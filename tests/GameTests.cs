@@ -296,6 +296,35 @@ public class GameTests
 	}
 
 	[Fact]
+	public void J21_EyesFadeOutOnceAfterTheirLastShow()
+	{
+		using (Session s = new Session())
+		{
+			s.Run("wait 1", "click OnClickStartNewGame");
+			s.UntilLevel(2);
+			EyesController eyes = s.Game.eyesController;
+			eyes.spawnTimeoutMin = eyes.spawnTimeoutMax = 0.5f;
+			eyes.chanceToSpawn = 100f;
+			Eyes prefab = eyes.eyesPrefabs[0].GetComponent<Eyes>();
+			prefab.showTimeoutMin = prefab.showTimeoutMax = 0.5f;
+			prefab.showDurationMin = prefab.showDurationMax = 1f;
+			s.Run("wait 0.6");
+			Eyes first = (Eyes)Object.FindObjectsOfType(typeof(Eyes))[0];
+			float last = 0f;
+			bool fading = false;
+			for (int frame = 0; first && frame < 150; frame++)
+			{
+				float alpha = first.eyes[0].material.GetColor("_Color").a;
+				fading |= alpha < last;
+				Assert.False(fading && alpha > last);
+				last = alpha;
+				s.Run("wait 0.01");
+			}
+			Assert.False(first);
+		}
+	}
+
+	[Fact]
 	public void J22_PauseFreezesTimeAndSound()
 	{
 		using (Session s = new Session())
