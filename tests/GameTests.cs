@@ -265,20 +265,27 @@ public class GameTests
 		}
 	}
 
+	// Into the game level, with eyes at tunnel 1's spot every half second that show after half a second for the given time.
+	static Eyes EyesEveryHalfSecond(Session s, float showDuration)
+	{
+		s.Run("wait 1", "click OnClickStartNewGame");
+		s.UntilLevel(2);
+		EyesController eyes = s.Game.eyesController;
+		eyes.eyesSpawn = new Transform[] { eyes.eyesSpawn[0] };
+		eyes.spawnTimeoutMin = eyes.spawnTimeoutMax = 0.5f;
+		eyes.chanceToSpawn = 100f;
+		Eyes prefab = eyes.eyesPrefabs[0].GetComponent<Eyes>();
+		prefab.showTimeoutMin = prefab.showTimeoutMax = 0.5f;
+		prefab.showDurationMin = prefab.showDurationMax = showDuration;
+		return prefab;
+	}
+
 	[Fact]
 	public void J21_EyesAppearAndAScareInTheirTunnelDrivesThemAway()
 	{
 		using (Session s = new Session())
 		{
-			s.Run("wait 1", "click OnClickStartNewGame");
-			s.UntilLevel(2);
-			EyesController eyes = s.Game.eyesController;
-			eyes.eyesSpawn = new Transform[] { eyes.eyesSpawn[0] };
-			eyes.spawnTimeoutMin = eyes.spawnTimeoutMax = 0.5f;
-			eyes.chanceToSpawn = 100f;
-			Eyes prefab = eyes.eyesPrefabs[0].GetComponent<Eyes>();
-			prefab.showTimeoutMin = prefab.showTimeoutMax = 0.5f;
-			prefab.showDurationMin = prefab.showDurationMax = 60f;
+			Eyes prefab = EyesEveryHalfSecond(s, 60f);
 			s.Run("wait 6", "tap 1", "wait 2");
 			Eyes shown = (Eyes)Object.FindObjectsOfType(typeof(Eyes))[0];
 			Assert.True(shown.eyes[0].material.GetColor("_Color").a > 0.9f);
@@ -300,14 +307,7 @@ public class GameTests
 	{
 		using (Session s = new Session())
 		{
-			s.Run("wait 1", "click OnClickStartNewGame");
-			s.UntilLevel(2);
-			EyesController eyes = s.Game.eyesController;
-			eyes.spawnTimeoutMin = eyes.spawnTimeoutMax = 0.5f;
-			eyes.chanceToSpawn = 100f;
-			Eyes prefab = eyes.eyesPrefabs[0].GetComponent<Eyes>();
-			prefab.showTimeoutMin = prefab.showTimeoutMax = 0.5f;
-			prefab.showDurationMin = prefab.showDurationMax = 1f;
+			EyesEveryHalfSecond(s, 1f);
 			s.Run("wait 0.6");
 			Eyes first = (Eyes)Object.FindObjectsOfType(typeof(Eyes))[0];
 			float last = 0f;
