@@ -139,7 +139,7 @@ public class GameTests
 			for (int i = 0; i < 5; i++)
 				s.Run("hold Block" + i, "wait 1.5");
 			s.Run("hold Block5");
-			while (s.Game.blockController.currentBlockProgress < 10)
+			for (int frame = 0; frame < 90 && s.Game.blockController.currentBlockProgress < 10; frame++)
 				s.Run("wait 0.01");
 			s.Run("click OnClickButtonTunnelsRoom", "up", "wait 3");
 			Assert.Empty(EngineHost.exceptions);
