@@ -65,7 +65,7 @@ public class PlayerPreferences : MonoBehaviour
 
 	private void Awake()
 	{
-		UnityEngine.Object.DontDestroyOnLoad(base.gameObject);
+		DontDestroyOnLoad(gameObject);
 		LoadData();
 	}
 
@@ -102,44 +102,44 @@ public class PlayerPreferences : MonoBehaviour
 		lastKillScareIndex = GetIntValue("lastKillScareIndex",true, "0");
 		for(int i = 0; i < achievementsReported.Length; i++)
 		{
-			achievementsReported[i] = GetBoolValue(("A" + i),true,"0");
+			achievementsReported[i] = GetBoolValue("A" + i,true,"0");
 		}
 	}
 
 	public void SavePrefs()
 	{
-		SetIntValue("savedProgress",(int)currentNight > (int)savedProgress ? (int)currentNight : (int)savedProgress);
+		SetIntValue("savedProgress",currentNight > savedProgress ? currentNight : savedProgress);
 		SetIntValue("iapPurchased",iapPurchased);
 		SetBoolValue("isRated",isRated);
 		SetBoolValue("isFirstStart",isFirstStart);
-		SetIntValue("deathCount",(int)deathCount);
-		SetIntValue("deathCountBomb",(int)deathCountBomb);
-		SetIntValue("winCount",(int)winCount);
-		SetIntValue("escape1wins",(int)escape1wins);
-		SetIntValue("escape1deaths",(int)escape1deaths);
-		SetIntValue("escape2wins",(int)escape2wins);
-		SetIntValue("escape2deaths",(int)escape2deaths);
-		SetIntValue("escape3wins",(int)escape3wins);
-		SetIntValue("escape3deaths",(int)escape3deaths);
-		SetIntValue("escape4wins",(int)escape4wins);
-		SetIntValue("escape4deaths",(int)escape4deaths);
-		SetIntValue("escape5wins",(int)escape5wins);
-		SetIntValue("escape5deaths",(int)escape5deaths);
-		SetIntValue("greenPeace",(int)greenPeace);
-		SetIntValue("greenPeaceToUpdate",(int)greenPeaceToUpdate);
-		SetIntValue("hospital",(int)hospital);
-		SetIntValue("hospitalToUpdate",(int)hospitalToUpdate);
-		SetIntValue("brokenBlocks",(int)brokenBlocks);
-		SetIntValue("brokenBlocksToUpdate",(int)brokenBlocksToUpdate);
-		SetIntValue("fireman",(int)fireman);
-		SetIntValue("firemanToUpdate",(int)firemanToUpdate);
-		SetIntValue("deathsToUpdate",(int)deathsToUpdate);
-		SetIntValue("deathsByBombToUpdate",(int)deathsByBombToUpdate);
+		SetIntValue("deathCount",deathCount);
+		SetIntValue("deathCountBomb",deathCountBomb);
+		SetIntValue("winCount",winCount);
+		SetIntValue("escape1wins",escape1wins);
+		SetIntValue("escape1deaths",escape1deaths);
+		SetIntValue("escape2wins",escape2wins);
+		SetIntValue("escape2deaths",escape2deaths);
+		SetIntValue("escape3wins",escape3wins);
+		SetIntValue("escape3deaths",escape3deaths);
+		SetIntValue("escape4wins",escape4wins);
+		SetIntValue("escape4deaths",escape4deaths);
+		SetIntValue("escape5wins",escape5wins);
+		SetIntValue("escape5deaths",escape5deaths);
+		SetIntValue("greenPeace",greenPeace);
+		SetIntValue("greenPeaceToUpdate",greenPeaceToUpdate);
+		SetIntValue("hospital",hospital);
+		SetIntValue("hospitalToUpdate",hospitalToUpdate);
+		SetIntValue("brokenBlocks",brokenBlocks);
+		SetIntValue("brokenBlocksToUpdate",brokenBlocksToUpdate);
+		SetIntValue("fireman",fireman);
+		SetIntValue("firemanToUpdate",firemanToUpdate);
+		SetIntValue("deathsToUpdate",deathsToUpdate);
+		SetIntValue("deathsByBombToUpdate",deathsByBombToUpdate);
 		SetIntValue("lastSceneryIndex",lastSceneryIndex);
 		SetIntValue("lastKillScareIndex",lastKillScareIndex);
 		for(int i = 0; i < achievementsReported.Length; i++)
 		{
-			SetBoolValue(("A" + i),achievementsReported[i]);
+			SetBoolValue("A" + i,achievementsReported[i]);
 		}
 		PlayerPrefs.Save ();
 	}
@@ -159,8 +159,8 @@ public class PlayerPreferences : MonoBehaviour
 
 	public void IncreaseOxygenAtZero()
 	{
-		greenPeace = (int)greenPeace + 1;
-		greenPeaceToUpdate = (int)greenPeaceToUpdate + 1;
+		greenPeace = greenPeace + 1;
+		greenPeaceToUpdate = greenPeaceToUpdate + 1;
 		SendOxygenAtZero();
 	}
 
@@ -170,7 +170,7 @@ public class PlayerPreferences : MonoBehaviour
 		{
 			return;
 		}
-		if ((int)greenPeace > 0 && !achievementsReported[(int)Achievements.greenpeace1])
+		if (greenPeace > 0 && !achievementsReported[(int)Achievements.greenpeace1])
 		{
 			Functions.ReportAchievementProgress(Achievements.greenpeace1, 100.0);
 		}
@@ -179,8 +179,8 @@ public class PlayerPreferences : MonoBehaviour
 
 	public void IncreaseOxygenAtMax()
 	{
-		hospital = (int)hospital + 1;
-		hospitalToUpdate = (int)hospitalToUpdate + 1;
+		hospital = hospital + 1;
+		hospitalToUpdate = hospitalToUpdate + 1;
 		SendOxygenAtMax();
 	}
 
@@ -195,9 +195,9 @@ public class PlayerPreferences : MonoBehaviour
 
 	public void IncreaseBrokenBlock(bool forceUpdate = false)
 	{
-		brokenBlocks = (int)brokenBlocks + 1;
-		brokenBlocksCheck = brokenBlocksCheck + 1;
-		brokenBlocksToUpdate = (int)brokenBlocksToUpdate + 1;
+		brokenBlocks = brokenBlocks + 1;
+		brokenBlocksCheck++;
+		brokenBlocksToUpdate = brokenBlocksToUpdate + 1;
 		if (brokenBlocksCheck > 10 || forceUpdate)
 		{
 			brokenBlocksCheck = 0;
@@ -216,10 +216,10 @@ public class PlayerPreferences : MonoBehaviour
 
 	public void IncreaseFireman(float amount)
 	{
-		int num = Mathf.CeilToInt(amount);
-		fireman = (int)fireman + num;
-		firemanCheck = firemanCheck + num;
-		firemanToUpdate = (int)firemanToUpdate + num;
+		int addedFuel = Mathf.CeilToInt(amount);
+		fireman = fireman + addedFuel;
+		firemanCheck += addedFuel;
+		firemanToUpdate = firemanToUpdate + addedFuel;
 		if (firemanCheck > 100)
 		{
 			firemanCheck = 0;
@@ -238,32 +238,32 @@ public class PlayerPreferences : MonoBehaviour
 
 	public void SetVictoryNight()
 	{
-		switch ((int)currentNight)
+		switch (currentNight)
 		{
 		case 0:
-			escape1wins = (int)escape1wins + 1;
+			escape1wins = escape1wins + 1;
 			break;
 		case 1:
-			escape2wins = (int)escape2wins + 1;
+			escape2wins = escape2wins + 1;
 			break;
 		case 2:
-			escape3wins = (int)escape3wins + 1;
+			escape3wins = escape3wins + 1;
 			break;
 		case 3:
-			escape4wins = (int)escape4wins + 1;
+			escape4wins = escape4wins + 1;
 			break;
 		case 4:
-			escape5wins = (int)escape5wins + 1;
+			escape5wins = escape5wins + 1;
 			break;
 		}
 		SendVictoryNight();
-		CurrentNight = (int)currentNight + 1;
-		WinCount = (int)winCount + 1;
+		CurrentNight = currentNight + 1;
+		WinCount = winCount + 1;
 		if (isAutenthicated)
 		{
-			Functions.ReportScoreProgress((int)winCount);
+			Functions.ReportScoreProgress(winCount);
 		}
-		savedProgress = (int)currentNight > (int)savedProgress ? (int)currentNight : (int)savedProgress;
+		savedProgress = currentNight > savedProgress ? currentNight : savedProgress;
 	}
 
 	public void SendVictoryNight()
@@ -272,7 +272,7 @@ public class PlayerPreferences : MonoBehaviour
 		{
 			return;
 		}
-		if (!achievementsReported[(int)currentNight])
+		if (!achievementsReported[currentNight])
 		{
 			Functions.ReportAchievementProgress((Achievements)(int)currentNight, 100.0);
 		}
@@ -280,33 +280,33 @@ public class PlayerPreferences : MonoBehaviour
 
 	public void SetDieNight(bool byBomb = false)
 	{
-		switch ((int)currentNight)
+		switch (currentNight)
 		{
 		case 0:
-			escape1deaths = (int)escape1deaths + 1;
+			escape1deaths = escape1deaths + 1;
 			break;
 		case 1:
-			escape2deaths = (int)escape2deaths + 1;
+			escape2deaths = escape2deaths + 1;
 			break;
 		case 2:
-			escape3deaths = (int)escape3deaths + 1;
+			escape3deaths = escape3deaths + 1;
 			break;
 		case 3:
-			escape4deaths = (int)escape4deaths + 1;
+			escape4deaths = escape4deaths + 1;
 			break;
 		case 4:
-			escape5deaths = (int)escape5deaths + 1;
+			escape5deaths = escape5deaths + 1;
 			break;
 		}
 		if (!byBomb)
 		{
-			DeathCount = (int)deathCount + 1;
-			deathsToUpdate = (int)deathsToUpdate + 1;
+			DeathCount = deathCount + 1;
+			deathsToUpdate = deathsToUpdate + 1;
 		}
 		else
 		{
-			DeathCountBomb = (int)deathCountBomb + 1;
-			deathsByBombToUpdate = (int)deathsByBombToUpdate + 1;
+			DeathCountBomb = deathCountBomb + 1;
+			deathsByBombToUpdate = deathsByBombToUpdate + 1;
 		}
 		SendDieNight(byBomb, false);
 	}
@@ -428,7 +428,7 @@ public class PlayerPreferences : MonoBehaviour
 	{
 		get
 		{
-			return (int)currentNight;
+			return currentNight;
 		}
 		set
 		{
@@ -440,7 +440,7 @@ public class PlayerPreferences : MonoBehaviour
 	{
 		get
 		{
-			return (int)savedProgress;
+			return savedProgress;
 		}
 		set
 		{
@@ -476,7 +476,7 @@ public class PlayerPreferences : MonoBehaviour
 	{
 		get
 		{
-			return (int)deathCount;
+			return deathCount;
 		}
 		set
 		{
@@ -488,7 +488,7 @@ public class PlayerPreferences : MonoBehaviour
 	{
 		get
 		{
-			return (int)deathCountBomb;
+			return deathCountBomb;
 		}
 		set
 		{
@@ -500,7 +500,7 @@ public class PlayerPreferences : MonoBehaviour
 	{
 		get
 		{
-			return (int)winCount;
+			return winCount;
 		}
 		set
 		{
@@ -580,7 +580,7 @@ public class PlayerPreferences : MonoBehaviour
 	{
 		get
 		{
-			return (int)greenPeaceToUpdate;
+			return greenPeaceToUpdate;
 		}
 		set
 		{
@@ -592,7 +592,7 @@ public class PlayerPreferences : MonoBehaviour
 	{
 		get
 		{
-			return (int)hospitalToUpdate;
+			return hospitalToUpdate;
 		}
 		set
 		{
@@ -604,7 +604,7 @@ public class PlayerPreferences : MonoBehaviour
 	{
 		get
 		{
-			return (int)firemanToUpdate;
+			return firemanToUpdate;
 		}
 		set
 		{
@@ -616,7 +616,7 @@ public class PlayerPreferences : MonoBehaviour
 	{
 		get
 		{
-			return (int)brokenBlocksToUpdate;
+			return brokenBlocksToUpdate;
 		}
 		set
 		{
