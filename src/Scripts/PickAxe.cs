@@ -62,7 +62,7 @@ public class PickAxe : MonoBehaviour
 	
 	private void Awake()
 	{
-		myTransform = base.transform;
+		myTransform = transform;
 		originalPosition = myPivot.localPosition;
 		originalRotation = myPivot.localRotation;
 		mainCamera = Camera.main.transform;
@@ -98,7 +98,7 @@ public class PickAxe : MonoBehaviour
 	public void SetActive(bool state)
 	{
 		isActive = state;
-		isHitting = (isHittingUpdate = false);
+		isHitting = isHittingUpdate = false;
 		if (state)
 		{
 			myTransform.parent = cameraPivot;
@@ -172,11 +172,11 @@ public class PickAxe : MonoBehaviour
 		block.Hit();
 		if (block.isBreakable)
 		{
-			UnityEngine.Object.Instantiate(breakableHitEffect, new Vector3(hitPivot.position.x, hitPivot.position.y, block.blockFace.transform.position.z), Quaternion.LookRotation(mainCamera.position - hitPivot.position));
+			Instantiate(breakableHitEffect, new Vector3(hitPivot.position.x, hitPivot.position.y, block.blockFace.transform.position.z), Quaternion.LookRotation(mainCamera.position - hitPivot.position));
 		}
 		else
 		{
-			UnityEngine.Object.Instantiate(unbreakableHitEffect, new Vector3(hitPivot.position.x, hitPivot.position.y, block.blockFace.transform.position.z), Quaternion.LookRotation(mainCamera.position - hitPivot.position));
+			Instantiate(unbreakableHitEffect, new Vector3(hitPivot.position.x, hitPivot.position.y, block.blockFace.transform.position.z), Quaternion.LookRotation(mainCamera.position - hitPivot.position));
 		}
 		isHittingUpdate = false;
 		yield return new WaitForSeconds(afterHitDelay);
