@@ -914,7 +914,7 @@ public class Game : MonoBehaviour
 
     IEnumerator AvalancheEndUpdate (bool effectOnly)
     {
-        CameraShake (2, 0.02f, IsInTunnels () ? true : false);
+        CameraShake (2, 0.02f, IsInTunnels ());
         cameraTransitions.IsActive = false;
         
         if (!effectOnly)
