@@ -81,7 +81,7 @@ public class CameraTransitions : MonoBehaviour {
                     {
                         GameObject dp = new GameObject(currentDigPoint.ToString());
                         dp.transform.parent = dig;
-                        dp.transform.localPosition = digPoints[digPoints.Length - 1].localPosition + digPoints[digPoints.Length - 1].forward * 2.62867f;
+                        dp.transform.localPosition = digPoints[digPoints.Length - 1].localPosition + digPoints[digPoints.Length - 1].forward * game.blockController.digStep;
                         dp.transform.localRotation = digPoints[digPoints.Length - 1].localRotation;
                         Array.Resize(ref digPoints, digPoints.Length + 1);
                         digPoints[digPoints.Length - 1] = dp.transform;
