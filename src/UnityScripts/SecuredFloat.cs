@@ -66,8 +66,7 @@ public struct SecuredFloat{
 	
 	public static implicit operator SecuredFloat(float value)        {
 		//implicit conversion from float to SecuredFloat
-		SecuredFloat temporary = new SecuredFloat(value);
-		return temporary;
+		return new SecuredFloat(value);
 	}
 
 	public static implicit operator float(SecuredFloat value)        {

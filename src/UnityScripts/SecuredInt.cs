@@ -39,8 +39,7 @@ public struct SecuredInt {
 	
 	public static implicit operator SecuredInt(int value)        {
 		//implicit conversion from int to SecuredInt
-		SecuredInt temporary = new SecuredInt(value);
-		return temporary;
+		return new SecuredInt(value);
 	}
 	
 	public static implicit operator int(SecuredInt value)        {
